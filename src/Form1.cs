@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -14,6 +15,11 @@ namespace Win11EasyConfig
 {
     public partial class Form1 : Form
     {
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
         #region PowerShell&CommandLine的调用和获取输出结果的方法
         /// <summary>
         /// 执行PowerShell命令
@@ -40,6 +46,61 @@ namespace Win11EasyConfig
                 process.WaitForExit();        //等待程序执行完退出进程  
                 process.Close();
             }
+        }
+
+        /// <summary>
+        /// 执行CMD命令，等待结束并返回输出结果
+        /// </summary>
+        /// <param name="command">命令行命令</param>
+        /// <param name="EXE_FileName">命令行程序，如 cmd.exe</param>
+        /// <param name="noWindow">是否不创建窗口</param>
+        public static string ExecCMD(string command, string EXE_FileName, bool noWindow)
+        {
+            Process process = new Process();
+            process.StartInfo.FileName = EXE_FileName;
+            process.StartInfo.Arguments = "/c " + command;
+            process.StartInfo.UseShellExecute = false;
+            process.StartInfo.RedirectStandardOutput = true;  //获取返回的执行结果
+            process.StartInfo.CreateNoWindow = noWindow;
+            process.Start();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            process.Close();
+            return output;
+        }
+
+        /// <summary>
+        /// 在微软商店中打开应用的详情页面
+        /// </summary>
+        private static void InstallAppUseMsstore(string ProductID)
+        {
+            ExecCMD("start ms-windows-store://pdp/?ProductId=" + ProductID, "cmd.exe", true);
+        }
+
+        /// <summary>
+        /// 安装应用
+        /// </summary>
+        /// <param name="InstallMode">0：打开微软商店详情页；1：在PowerShell窗口中用WinGet安装；2：用WinGet在后台安装</param>
+        private static void InstallApp(string AppID, int InstallMode)
+        {
+            if (InstallMode == 0)
+            {
+                InstallAppUseMsstore(AppID);
+                return;
+            }
+            string CMD = "winget install --id " + AppID + " -s msstore --accept-package-agreements --accept-source-agreements";
+            if (InstallMode == 1)
+                ExecPowerShell(CMD, false, false);
+            else
+                ExecPowerShell(CMD, true);
+        }
+
+        /// <summary>
+        /// 在PowerShell窗口中用WinGet卸载应用，AppID 为商店ID或包系列名
+        /// </summary>
+        private static void UninstallApp(string AppID)
+        {
+            ExecPowerShell("winget uninstall \"" + AppID + "\" --accept-source-agreements", false, false);
         }
 
         /// <summary>
@@ -168,7 +229,7 @@ namespace Win11EasyConfig
                         bool IsFindApp = false;
                         foreach (var SystemApp in APPS)
                         {
-                            if (SystemApp.StartsWith(AppsInfoHT[Index].ToString()))
+                            if (SystemApp.StartsWith(AppsInfoHT[Index].ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 NumberLabel.BackColor = Color.DarkGreen;
                                 NumberLabel.ForeColor = Color.White;
@@ -206,7 +267,7 @@ namespace Win11EasyConfig
                         bool IsFindApp = false;
                         foreach (var SystemApp in APPS)
                         {
-                            if (SystemApp.StartsWith(AppsInfoHT[Index].ToString()))
+                            if (SystemApp.StartsWith(AppsInfoHT[Index].ToString(), StringComparison.OrdinalIgnoreCase))
                             {
                                 NumberLabel.BackColor = Color.DarkViolet;
                                 NumberLabel.ForeColor = Color.White;
@@ -343,6 +404,63 @@ namespace Win11EasyConfig
         #endregion
 
         #region  实现“软件导航”选项卡中功能
+
+        /// <summary>
+        /// 服务器上的软件版本表（SoftID → 版本），检查软件更新之前为null
+        /// </summary>
+        Hashtable SoftwareInfo;
+
+        const string HKLMUninstall = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\",
+            WOW64Uninstall = "HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\",
+            HKCUUninstall = "HKEY_CURRENT_USER\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\";
+
+        /// <summary>
+        /// “软件导航”中的软件：SoftID，显示名称，卸载信息所在的注册表键，替代的注册表键
+        /// </summary>
+        readonly List<Software> SoftwareCollections = new List<Software>
+        {
+            new Software("winrar", "WinRAR", HKLMUninstall + "WinRAR archiver", WOW64Uninstall + "WinRAR archiver"),
+            new Software("notepad3", "Notepad3", HKLMUninstall + "Notepad3_is1"),
+            new Software("xnviewmp", "XnView MP", HKLMUninstall + "XnViewMP_is1"),
+            new Software("potplayer", "PotPlayer", HKLMUninstall + "PotPlayer64"),
+            new Software("7zip", "7-Zip", HKLMUninstall + "7-Zip", WOW64Uninstall + "7-Zip"),
+            new Software("everything", "Everything", HKLMUninstall + "Everything"),
+            new Software("xshell", "Xshell", WOW64Uninstall + "Xshell 7"),
+            new Software("xftp", "Xftp", WOW64Uninstall + "Xftp 7"),
+            new Software("unlocker", "Unlocker", WOW64Uninstall + "Unlocker"),
+            new Software("youdaonote", "有道云笔记", WOW64Uninstall + "YoudaoNote"),
+            new Software("qq", "QQ", WOW64Uninstall + "QQ"),
+            new Software("wx", "微信", WOW64Uninstall + "WeChat"),
+            new Software("tim", "TIM", WOW64Uninstall + "TIM"),
+            new Software("qqmusic", "QQ音乐", WOW64Uninstall + "QQMusic"),
+            new Software("wps", "WPS Office", HKCUUninstall + "Kingsoft Office"),
+            new Software("baidupan", "百度网盘", HKCUUninstall + "BaiduNetdisk"),
+            new Software("aliyunpan", "阿里云盘", HKCUUninstall + "aDrive", HKLMUninstall + "aDrive"),
+            new Software("quark", "夸克网盘", WOW64Uninstall + "QuarkCloudDrive"),
+            new Software("raylink", "RayLink远程控制", HKLMUninstall + "RayLink"),
+            new Software("git", "Git", HKLMUninstall + "Git_is1"),
+            new Software("torgit", "TortoiseGit", "Installer\\UpgradeCodes\\9DB4B2479DB7D0E4394C61A2B0EE4FE8"),
+            new Software("golanguage", "Go语言", "Installer\\UpgradeCodes\\AE4113C13C801E1109597FAC84421099"),
+            new Software("onedrive", "OneDrive", HKCUUninstall + "OneDriveSetup.exe", WOW64Uninstall + "OneDriveSetup.exe"),
+            new Software("sogouwubi", "搜狗五笔输入法", WOW64Uninstall + "SogouWBInput"),
+            new Software("sogoupinyin", "搜狗拼音输入法", WOW64Uninstall + "SogouPY"),
+            new Software("baidupinyin", "百度输入法", WOW64Uninstall + "BaiduPinyin"),
+            new Software("wymusic", "网易云音乐", WOW64Uninstall + "网易云音乐"),
+            new Software("kgmusic", "酷狗音乐", WOW64Uninstall + "KuGou8"),
+            new Software("kwmusic", "酷我音乐", WOW64Uninstall + "KwMusic"),
+            new Software("baidumusic", "千千音乐", WOW64Uninstall + "QianQianMusic"),
+            new Software("bilibili", "哔哩哔哩", HKLMUninstall + "bilibili"),
+            new Software("txvideo", "腾讯视频", WOW64Uninstall + "TencentVideo"),
+            new Software("iqiyi", "爱奇艺", WOW64Uninstall + "IQIYI Video"),
+            new Software("douyin", "抖音", HKCUUninstall + "douyin"),
+            new Software("xigua-video", "西瓜视频", HKCUUninstall + "xigua-video"),
+            new Software("weiyun", "腾讯微云", HKLMUninstall + "Weiyun"),
+            new Software("vmlite", "VMware Workstation", HKLMUninstall + "VMware Workstation", WOW64Uninstall + "VMware Workstation"),
+            new Software("vbox", "VirtualBox", "Installer\\UpgradeCodes\\D50A563CB6E653A4A8A6C3DDEF4C1A9E"),
+            new Software("mcloud", "移动云盘", WOW64Uninstall + "mCloud"),
+            new Software("mgtv", "芒果TV", WOW64Uninstall + "MGTV"),
+            new Software("123pan", "123云盘", HKLMUninstall + "123pan"),
+        };
 
         private void IUButtonClick(object sender, EventArgs e)
         {
