@@ -455,7 +455,7 @@ namespace Win11EasyConfig
             new Software("douyin", "抖音", HKCUUninstall + "douyin"),
             new Software("xigua-video", "西瓜视频", HKCUUninstall + "xigua-video"),
             new Software("weiyun", "腾讯微云", HKLMUninstall + "Weiyun"),
-            new Software("vmlite", "VMware Workstation", HKLMUninstall + "VMware Workstation", WOW64Uninstall + "VMware Workstation"),
+            new Software("vmlite", "VMware Workstation", HKLMUninstall + "{7B5BDDF4-AB1A-4B4E-A50F-5B5E37D2ACD8}"),
             new Software("vbox", "VirtualBox", "Installer\\UpgradeCodes\\D50A563CB6E653A4A8A6C3DDEF4C1A9E"),
             new Software("mcloud", "移动云盘", WOW64Uninstall + "mCloud"),
             new Software("mgtv", "芒果TV", WOW64Uninstall + "MGTV"),
