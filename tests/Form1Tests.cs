@@ -36,15 +36,15 @@ namespace Win11EasyConfig.Tests
             Application.ThreadException += OnError;
             form = new Form1();
             form.Show();
-            // 回答模态对话框：按顺序取出预先设定的结果
+            // answers modal dialogs in turn; an unexpected one fails the test instead of hanging it
             var answerer = new System.Windows.Forms.Timer { Interval = 100 };
             answerer.Tick += (s, e) =>
             {
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f != form).ToArray())
                 {
-                    if (answers.Count == 0) return;
                     captions.Add(dialog.Text);
-                    dialog.DialogResult = answers.Dequeue();
+                    if (answers.Count == 0) errors.Add(new Exception("unexpected dialog: " + dialog.Text));
+                    dialog.DialogResult = answers.Count == 0 ? DialogResult.Cancel : answers.Dequeue();
                 }
             };
             answerer.Start();
@@ -89,12 +89,18 @@ namespace Win11EasyConfig.Tests
 
         Label AppLabel(string number) => Find<Label>("label" + number);
 
-        void Click(Button button, params DialogResult[] answer)
+        void Click(Button button, params DialogResult[] answer) => Answer(button.PerformClick, answer);
+
+        void Answer(Action action, params DialogResult[] answer)
         {
             Array.ForEach(answer, answers.Enqueue);
-            button.PerformClick();
+            action();
             WaitFor(() => answers.Count == 0);
         }
+
+        Button Install(string softID) => Find<Button>(softID + "InstallButton");
+
+        Label State(string softID) => (Label)form.Controls.Find("tableLayoutPanel4", true)[0].GetNextControl(Next(Install(softID)), true);
 
         void ShowSoftwarePage(Func<bool> done)
         {
@@ -102,7 +108,7 @@ namespace Win11EasyConfig.Tests
             WaitFor(done);
         }
 
-        Label StateLabel(string softID) => (Label)Next(Next(Find<Button>(softID + "InstallButton"))).Parent.GetNextControl(Next(Find<Button>(softID + "InstallButton")), true);
+        static string Temp(string name) => Path.Combine(Path.GetTempPath(), name);
 
         [Fact]
         public void CurrentUserAppsShowInstalledFromSystemAppData()
@@ -173,6 +179,105 @@ namespace Win11EasyConfig.Tests
             Click(Next(Next(AppLabel("79"))));
             WaitForLog("cmd.exe: taskkill /f /im WinStore.App.exe");
             WaitForLog("powershell: winget uninstall \"Microsoft.MicrosoftSolitaireCollection_8wekyb3d8bbwe\"");
+        }
+
+        [Fact]
+        public void SoftwarePageShowsStateFromUninstallKeys()
+        {
+            SetValue(Registry.LocalMachine, Uninstall + "7-Zip", "DisplayVersion", "22.01");
+            SetValue(Registry.LocalMachine, @"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall\WinRAR archiver", "DisplayVersion", "6.22");
+            SetValue(Registry.ClassesRoot, @"Installer\UpgradeCodes\AE4113C13C801E1109597FAC84421099", "5E3DC5A80B4A2C4B9E1F0D3A7B6C5E4F", "");
+            SetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\5E3DC5A80B4A2C4B9E1F0D3A7B6C5E4F\InstallProperties", "DisplayVersion", "1.20.6");
+            ShowSoftwarePage(() => State("7zip").Text != "");
+            Assert.Equal("已安装 版本：22.01", State("7zip").Text);
+            Assert.Equal("修复安装", Install("7zip").Text);
+            Assert.Equal("已安装 版本：6.22", State("winrar").Text);
+            Assert.Equal("已安装 版本：1.20.6", State("golanguage").Text);
+            Assert.Equal("未安装", State("vbox").Text);
+            Assert.False(Next(Install("vbox")).Enabled);
+        }
+
+        [Fact]
+        public void OneClickInstallDownloadsAndRunsTheInstaller()
+        {
+            string aria = Temp("aria2-1.36.0-win-64bit-build1");
+            if (Directory.Exists(aria)) Directory.Delete(aria, true);
+            Find<CheckBox>("checkBox4").Checked = false;
+            ShowSoftwarePage(() => State("winrar").Text != "");
+            Click(Install("winrar"));
+            WaitForLog("正在下载 WinRAR 安装文件");
+            Assert.Contains("aria2-1.36.0-win-64bit-build1.zip", Log());
+            Assert.Contains("./aria2c \"http://files.example:5244/d/aliyun/winrar-x64-sc-SI.zip\"", Log());
+            Assert.Contains(".\\install.bat", Log());
+            Directory.CreateDirectory(aria);
+            File.WriteAllText(Path.Combine(aria, "aria2c.exe"), "");
+            cleanup.Add(() => Directory.Delete(aria, true));
+            File.Delete(log);
+            Click(Install("qq"));
+            WaitForLog(";.\\'QQ_Setup.exe';");
+            Assert.DoesNotContain("aria2-1.36.0-win-64bit-build1.zip", Log());
+        }
+
+        [Fact]
+        public void SoftwareUninstallRunsTheUninstallString()
+        {
+            SetValue(Registry.LocalMachine, Uninstall + "7-Zip", "DisplayVersion", "22.01");
+            SetValue(Registry.LocalMachine, Uninstall + "7-Zip", "UninstallString", @"C:\Program Files\7-Zip\Uninstall.exe /S");
+            const string vmware = Uninstall + "{7B5BDDF4-AB1A-4B4E-A50F-5B5E37D2ACD8}";
+            SetValue(Registry.LocalMachine, vmware, "DisplayVersion", "17.0.2");
+            SetValue(Registry.LocalMachine, vmware, "WindowsInstaller", 1);
+            ShowSoftwarePage(() => State("vmlite").Text != "");
+            Click(Next(Install("7zip")));
+            Assert.Contains("cmd: \"C:\\Program Files\\7-Zip\\Uninstall.exe\" /S", Log());
+            Click(Next(Install("vmlite")));
+            Assert.Contains("cmd: \"msiexec.exe\" /x{7B5BDDF4-AB1A-4B4E-A50F-5B5E37D2ACD8}", Log());
+        }
+
+        [Fact]
+        public void UpdateCheckComparesWithTheServersList()
+        {
+            SetValue(Registry.LocalMachine, Uninstall + "7-Zip", "DisplayVersion", "22.01");
+            SetValue(Registry.LocalMachine, Uninstall + "Everything", "DisplayVersion", "1.4.1.1024");
+            Button check = Find<Button>("CheckSoftwareUpdateButton");
+            ShowSoftwarePage(() => State("7zip").Text != "");
+            File.Delete(Temp("win11easyconfig_software.xml"));
+            Click(check, DialogResult.OK);
+            Assert.Equal("检测软件信息完成", captions.Last());
+            WaitFor(() => Install("7zip").Text == "立即更新" && check.Enabled);
+            Assert.Equal("修复安装", Install("everything").Text);
+
+            Environment.SetEnvironmentVariable("STUBS_FILES", Path.GetDirectoryName(log));
+            File.Delete(Temp("win11easyconfig_software.xml"));
+            Click(check, DialogResult.OK);
+            Assert.Equal("", captions.Last());
+        }
+
+        [Fact]
+        public void DonateOpensTheRewardPage()
+        {
+            Click(Find<Button>("button123"));
+            Assert.Contains("win11easyconfig-reward.png", File.ReadAllText(Temp("ds.html")));
+            Assert.Contains("cmd.exe: explorer", Log());
+            Assert.Contains("ds.html", Log());
+        }
+
+        [Fact]
+        public void WinGetRepairAsksFirstWhenANewVersionIsInstalled()
+        {
+            const string schemas = AppData + @"Microsoft.DesktopAppInstaller_8wekyb3d8bbwe\Schemas";
+            LinkLabel link = Find<LinkLabel>("linkLabel2");
+            Action click = () => typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+            SetValue(Registry.CurrentUser, schemas, "PackageFullName", "Microsoft.DesktopAppInstaller_1.21.2771.0_x64__8wekyb3d8bbwe");
+            Answer(click, DialogResult.No);
+            Assert.Equal("已经安装新版啦！", captions.Last());
+            Assert.Equal("", Log());
+            SetValue(Registry.CurrentUser, schemas, "PackageFullName", "Microsoft.DesktopAppInstaller_1.19.10173.0_x64__8wekyb3d8bbwe");
+            Answer(click, DialogResult.OK);
+            Assert.Equal("WinGet下载与安装", captions.Last());
+            WaitForLog("./aria2c \"http://files.example:5244/d/aliyun/Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle\"");
+            Assert.Contains("taskkill /f /im WindowsPackageManagerServer.exe;cls;Add-AppxPackage", Log());
+            Assert.Contains(";winget source reset --force;del", Log());
         }
     }
 }
