@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Win11EasyConfig;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -70,9 +69,10 @@ namespace Win11EasyConfig.Tests
         void WaitFor(Func<bool> done, int timeout = 5000)
         {
             var start = DateTime.Now;
-            while (!done())
+            while (true)
             {
                 Assert.Empty(errors);
+                if (done()) return;
                 Assert.True((DateTime.Now - start).TotalMilliseconds < timeout, "timed out; log: " + Log());
                 Application.DoEvents();
                 Thread.Sleep(20);
@@ -100,7 +100,7 @@ namespace Win11EasyConfig.Tests
 
         Button Install(string softID) => Find<Button>(softID + "InstallButton");
 
-        Label State(string softID) => (Label)form.Controls.Find("tableLayoutPanel4", true)[0].GetNextControl(Next(Install(softID)), true);
+        Label State(string softID) => (Label)Find<TableLayoutPanel>("tableLayoutPanel4").GetNextControl(Next(Install(softID)), true);
 
         void ShowSoftwarePage(Func<bool> done)
         {
