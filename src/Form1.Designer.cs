@@ -45,6 +45,18 @@ namespace Win11EasyConfig
             { "87", "Microsoft家庭安全", "9PDJDJS743XF" }, { "88", "PowerToys图像大小调整", "XP89DCGQ3K6VLD" }, { "89", "NanaZip", "9NZL0LRP1BNL" },
         };
 
+        /// <summary>
+        /// 创建填满表格单元格的控件，TabIndex 决定 GetNextControl 的顺序
+        /// </summary>
+        private static T NewCell<T>(int TabIndex, string Text) where T : System.Windows.Forms.Control, new()
+        {
+            T control = new T();
+            control.Dock = System.Windows.Forms.DockStyle.Fill;
+            control.TabIndex = TabIndex;
+            control.Text = Text;
+            return control;
+        }
+
         #region Windows 窗体设计器生成的代码
 
         /// <summary>
@@ -181,23 +193,14 @@ namespace Win11EasyConfig
                 {
                     this.tableLayoutPanel3.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 30F));
                 }
-                System.Windows.Forms.Label NameLabel = new System.Windows.Forms.Label();
-                NameLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+                System.Windows.Forms.Label NameLabel = NewCell<System.Windows.Forms.Label>(3 * i, Apps[i, 1]);
                 NameLabel.Name = "label" + Apps[i, 0];
-                NameLabel.TabIndex = 3 * i;
-                NameLabel.Text = Apps[i, 1];
                 NameLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-                System.Windows.Forms.Button InstallButton = new System.Windows.Forms.Button();
-                InstallButton.Dock = System.Windows.Forms.DockStyle.Fill;
-                InstallButton.TabIndex = 3 * i + 1;
+                System.Windows.Forms.Button InstallButton = NewCell<System.Windows.Forms.Button>(3 * i + 1, "安装");
                 InstallButton.Tag = Apps[i, 2];
-                InstallButton.Text = "安装";
                 InstallButton.Click += InstallClick;
-                System.Windows.Forms.Button UninstallButton = new System.Windows.Forms.Button();
-                UninstallButton.Dock = System.Windows.Forms.DockStyle.Fill;
-                UninstallButton.TabIndex = 3 * i + 2;
+                System.Windows.Forms.Button UninstallButton = NewCell<System.Windows.Forms.Button>(3 * i + 2, "卸载");
                 UninstallButton.Tag = Apps[i, 2];
-                UninstallButton.Text = "卸载";
                 UninstallButton.Click += UninstallClick;
                 this.tableLayoutPanel3.Controls.Add(NameLabel, i % 3 * 3, i / 3);
                 this.tableLayoutPanel3.Controls.Add(InstallButton, i % 3 * 3 + 1, i / 3);
@@ -255,26 +258,15 @@ namespace Win11EasyConfig
                 {
                     this.tableLayoutPanel4.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 30F));
                 }
-                System.Windows.Forms.Label NameLabel = new System.Windows.Forms.Label();
-                NameLabel.Dock = System.Windows.Forms.DockStyle.Fill;
-                NameLabel.TabIndex = 4 * i;
-                NameLabel.Text = software.SoftName;
+                System.Windows.Forms.Label NameLabel = NewCell<System.Windows.Forms.Label>(4 * i, software.SoftName);
                 NameLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-                System.Windows.Forms.Button InstallButton = new System.Windows.Forms.Button();
-                InstallButton.Dock = System.Windows.Forms.DockStyle.Fill;
+                System.Windows.Forms.Button InstallButton = NewCell<System.Windows.Forms.Button>(4 * i + 1, "一键安装");
                 InstallButton.Name = software.SoftID + "InstallButton";
-                InstallButton.TabIndex = 4 * i + 1;
                 InstallButton.Tag = software.SoftID;
-                InstallButton.Text = "一键安装";
                 InstallButton.Click += new System.EventHandler(this.DownloadInstallExe);
-                System.Windows.Forms.Button UninstallButton = new System.Windows.Forms.Button();
-                UninstallButton.Dock = System.Windows.Forms.DockStyle.Fill;
-                UninstallButton.TabIndex = 4 * i + 2;
-                UninstallButton.Text = "卸载";
+                System.Windows.Forms.Button UninstallButton = NewCell<System.Windows.Forms.Button>(4 * i + 2, "卸载");
                 UninstallButton.Click += new System.EventHandler(this.UnintallSoft);
-                System.Windows.Forms.Label StateLabel = new System.Windows.Forms.Label();
-                StateLabel.Dock = System.Windows.Forms.DockStyle.Fill;
-                StateLabel.TabIndex = 4 * i + 3;
+                System.Windows.Forms.Label StateLabel = NewCell<System.Windows.Forms.Label>(4 * i + 3, "");
                 StateLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
                 this.tableLayoutPanel4.Controls.Add(NameLabel, i % 2 * 4, i / 2);
                 this.tableLayoutPanel4.Controls.Add(InstallButton, i % 2 * 4 + 1, i / 2);
