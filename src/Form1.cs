@@ -44,8 +44,8 @@ namespace Win11EasyConfig
             if (WaitExit)
             {
                 process.WaitForExit();        //等待程序执行完退出进程  
-                process.Close();
             }
+            process.Close();
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Win11EasyConfig
                 }
                 else if(r == DialogResult.No)
                 {
-                    string strDownLoadUrl = "http://files.example:5244/d/aliyun/Microsoft.WindowsStore_neutral_._8wekyb3d8bbwe.msixbundle",
+                    string strDownLoadUrl = "https://files.example:5244/d/aliyun/Microsoft.WindowsStore_neutral_._8wekyb3d8bbwe.msixbundle",
                     InputFilename = "Microsoft.WindowsStore_neutral_._8wekyb3d8bbwe.msixbundle",
                     Title = "正在下载最新版微软商店安装包(大小约 65MB），请您耐心等待......";
                     DownloadInstall(strDownLoadUrl, InputFilename, Title);
@@ -218,6 +218,7 @@ namespace Win11EasyConfig
                 if (rkSystemAPPS != null)
                 {
                     string[] APPS = rkSystemAPPS.GetSubKeyNames();
+                    rkSystemAPPS.Close();
                     foreach (string Index in AppsInfoHT.Keys)
                     {
                         Control NumberLabel = tableLayoutPanel3.Controls.Find("label" + Index, false).First();
@@ -259,6 +260,7 @@ namespace Win11EasyConfig
                 if (rkAllApps != null)
                 {
                     string[] APPS = rkAllApps.GetSubKeyNames();
+                    rkAllApps.Close();
                     foreach (string Index in AppsInfoHT.Keys)
                     {
                         Control NumberLabel = tableLayoutPanel3.Controls.Find("label" + Index, false).First();
@@ -314,7 +316,7 @@ namespace Win11EasyConfig
             string btext = (sender as Button).Text;
             if (btext == "安装")
             {
-                DownloadInstall("http://files.example:5244/d/aliyun/IPA_XboxSpeechToTextOverlay_SpeechToTextOverlay_x64.msix", "IPA_XboxSpeechToTextOverlay_SpeechToTextOverlay_x64.msix", "正在下载 Xbox Game Speech Window 安装包文件，请稍候……");
+                DownloadInstall("https://files.example:5244/d/aliyun/IPA_XboxSpeechToTextOverlay_SpeechToTextOverlay_x64.msix", "IPA_XboxSpeechToTextOverlay_SpeechToTextOverlay_x64.msix", "正在下载 Xbox Game Speech Window 安装包文件，请稍候……");
             }
             else
             {
@@ -356,7 +358,7 @@ namespace Win11EasyConfig
             if (MessageBox.Show("本工具采用WinGet来下载和修复APP。为了确保使用WinGet顺利安装本窗口中的APP，您需要将系统中的WinGet组件更新至最新版本。Win11系统自带的旧版本WinGet可能无法安装某些APP。\r\n\r\n接下来将自动下载最新版的 Microsoft.DesktopAppInstaller 软件安装包并自动安装，之后您就可以愉快地任意安装/卸载本窗口中展示的APP啦！\r\n\r\n此功能也可以用来修复系统的“应用安装程序”功能。\r\n\r\n请保持计算机连接网络，并点击“确定”继续。\r\n如果不想现在下载安装，点击“取消”。",
                 "WinGet下载与安装", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
             {
-                string DownLoadUrl = "http://files.example:5244/d/aliyun/Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle",
+                string DownLoadUrl = "https://files.example:5244/d/aliyun/Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle",
                     FileName = "Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle",
                     Title = "正在下载新版WinGet，请您耐心等待......";
                 DownloadInstall(DownLoadUrl, FileName, Title, "taskkill /f /im winget.exe;taskkill /f /im WindowsPackageManagerServer.exe", "winget source reset --force");
@@ -372,7 +374,7 @@ namespace Win11EasyConfig
             var AriaInstall = "";
             if (!File.Exists(Path.GetTempPath() + "\\aria2-1.36.0-win-64bit-build1\\aria2c.exe"))
             {
-                AriaInstall = "iwr -Uri \"http://files.example:5244/d/aliyun/aria2-1.36.0-win-64bit-build1.zip\" -OutFile aria2c.zip;Expand-Archive aria2c.zip -DestinationPath ./ -Force;cls;";
+                AriaInstall = "iwr -Uri \"https://files.example:5244/d/aliyun/aria2-1.36.0-win-64bit-build1.zip\" -OutFile aria2c.zip;Expand-Archive aria2c.zip -DestinationPath ./ -Force;cls;";
             }
             string CMDLine = "$Host.UI.RawUI.WindowTitle =\"" + Title + "\";cls;cd $env:temp;" + AriaInstall
                 + "cd aria2-1.36.0-win-64bit-build1;Remove-Item \".\\" + FileName + "\" -Force 2>$null;./aria2c \"" + Url + "\" -j8 -x8 -c --console-log-level=warn -o \"" + FileName + "\";" + AfterDownloadCMD + ";cls;";
@@ -489,7 +491,7 @@ namespace Win11EasyConfig
             string btext = (sender as Button).Text;
             if (btext == "安装")
             {
-                DownloadInstall("http://files.example:5244/d/aliyun/HEVCVideoExtensions.zip", "HEVCVideoExtensions.zip", "正在下载 HEVC视频扩展 安装包（大小约9MB），请耐心等待......");
+                DownloadInstall("https://files.example:5244/d/aliyun/HEVCVideoExtensions.zip", "HEVCVideoExtensions.zip", "正在下载 HEVC视频扩展 安装包（大小约9MB），请耐心等待......");
             }
             else
             {
@@ -502,7 +504,7 @@ namespace Win11EasyConfig
             string btext = (sender as Button).Text;
             if (btext == "安装")
             {
-                DownloadInstall("http://files.example:5244/d/aliyun/Microsoft.HEVCVideoExtension_neutral_._8wekyb3d8bbwe.AppxBundle",
+                DownloadInstall("https://files.example:5244/d/aliyun/Microsoft.HEVCVideoExtension_neutral_._8wekyb3d8bbwe.AppxBundle",
        "Microsoft.HEVCVideoExtension_neutral_._8wekyb3d8bbwe.AppxBundle",
        "正在下载 来自设备制造商的HEVC视频扩展 安装包（大小约9MB），请耐心等待......");
             }
@@ -533,7 +535,7 @@ namespace Win11EasyConfig
                 if (!CMD.StartsWith("\""))
                 {
                     CMD = CMD.Insert(0, "\"");
-                    int lastexeposition = CMD.LastIndexOf(".exe");
+                    int lastexeposition = CMD.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
                     CMD = CMD.Insert(lastexeposition + 4, "\"");
                 }
                 ExecPowerShell(CMD, true, true, "cmd");
@@ -563,6 +565,7 @@ namespace Win11EasyConfig
                     if (RegKeyClassesRoot != null)
                     {
                         var firstValue = RegKeyClassesRoot.GetValueNames()?.First();
+                        RegKeyClassesRoot.Close();
                         if (firstValue != null)
                             base_key = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Installer\\UserData\\S-1-5-18\\Products\\" + firstValue + "\\InstallProperties";
                     }
@@ -760,7 +763,7 @@ namespace Win11EasyConfig
             SoftUrlHashTable.Add("mgtv", "mgtv_setup.zip");
             SoftUrlHashTable.Add("123pan", "123PanSetup.zip");
 
-            string BaseURL = "http://files.example:5244/d/aliyun/";
+            string BaseURL = "https://files.example:5244/d/aliyun/";
             string FileName = (string)SoftUrlHashTable[theButton.Tag.ToString()];
             DownloadInstall(BaseURL+ FileName, FileName, "正在下载 " + SoftName + " 安装文件，请稍候……");
 
@@ -774,8 +777,11 @@ namespace Win11EasyConfig
 
         private void CheckSoftwareUpdate()
         {
-            CheckSoftwareUpdateButton.Text = "检测中……";
-            CheckSoftwareUpdateButton.Enabled = false;
+            Invoke((Action)(() =>
+            {
+                CheckSoftwareUpdateButton.Text = "检测中……";
+                CheckSoftwareUpdateButton.Enabled = false;
+            }));
             ExecPowerShell("cd $env:temp;iwr -Uri \"http://files.example:5244/d/aliyun/win11easyconfig_software.xml\" -OutFile win11easyconfig_software.xml", true);
             string filePath = Path.GetTempPath() + "\\win11easyconfig_software.xml";
             try
@@ -795,8 +801,12 @@ namespace Win11EasyConfig
             {
                 MessageBox.Show("检查软件版本信息失败。可能服务器忙，请稍后再试。", null, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            CheckSoftwareUpdateButton.Enabled = true;
-            CheckSoftwareUpdateButton.Text = "检查软件更新";
+            if (IsHandleCreated) // 窗口可能已在检测期间关闭
+                Invoke((Action)(() =>
+                {
+                    CheckSoftwareUpdateButton.Enabled = true;
+                    CheckSoftwareUpdateButton.Text = "检查软件更新";
+                }));
         }
 
         #endregion

@@ -206,8 +206,8 @@ namespace Win11EasyConfig.Tests
             ShowSoftwarePage(() => State("winrar").Text != "");
             Click(Install("winrar"));
             WaitForLog("正在下载 WinRAR 安装文件");
-            Assert.Contains("aria2-1.36.0-win-64bit-build1.zip", Log());
-            Assert.Contains("./aria2c \"http://files.example:5244/d/aliyun/winrar-x64-sc-SI.zip\"", Log());
+            Assert.Contains("iwr -Uri \"https://files.example:5244/d/aliyun/aria2-1.36.0-win-64bit-build1.zip\"", Log());
+            Assert.Contains("./aria2c \"https://files.example:5244/d/aliyun/winrar-x64-sc-SI.zip\"", Log());
             Assert.Contains(".\\install.bat", Log());
             Directory.CreateDirectory(aria);
             File.WriteAllText(Path.Combine(aria, "aria2c.exe"), "");
@@ -275,7 +275,7 @@ namespace Win11EasyConfig.Tests
             SetValue(Registry.CurrentUser, schemas, "PackageFullName", "Microsoft.DesktopAppInstaller_1.19.10173.0_x64__8wekyb3d8bbwe");
             Answer(click, DialogResult.OK);
             Assert.Equal("WinGet下载与安装", captions.Last());
-            WaitForLog("./aria2c \"http://files.example:5244/d/aliyun/Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle\"");
+            WaitForLog("./aria2c \"https://files.example:5244/d/aliyun/Microsoft.DesktopAppInstaller_8wekyb3d8bbwe.msixbundle\"");
             Assert.Contains("taskkill /f /im WindowsPackageManagerServer.exe;cls;Add-AppxPackage", Log());
             Assert.Contains(";winget source reset --force;del", Log());
         }
