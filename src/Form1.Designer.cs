@@ -265,7 +265,7 @@ namespace Win11EasyConfig
                 InstallButton.Tag = software.SoftID;
                 InstallButton.Click += new System.EventHandler(this.DownloadInstallExe);
                 System.Windows.Forms.Button UninstallButton = NewCell<System.Windows.Forms.Button>(4 * i + 2, "卸载");
-                UninstallButton.Click += new System.EventHandler(this.UnintallSoft);
+                UninstallButton.Click += new System.EventHandler(this.UninstallSoft);
                 System.Windows.Forms.Label StateLabel = NewCell<System.Windows.Forms.Label>(4 * i + 3, "");
                 StateLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
                 this.tableLayoutPanel4.Controls.Add(NameLabel, i % 2 * 4, i / 2);

@@ -524,7 +524,7 @@ namespace Win11EasyConfig
         /// <summary>
         /// 使用随系统自带的EXE卸载程序卸载软件
         /// </summary>
-        private void UnintallSoft(object sender, EventArgs e)
+        private void UninstallSoft(object sender, EventArgs e)
         {
             Button theButton = sender as Button;
             if (theButton.Tag != null)
@@ -535,8 +535,8 @@ namespace Win11EasyConfig
                 if (!CMD.StartsWith("\""))
                 {
                     CMD = CMD.Insert(0, "\"");
-                    int lastexeposition = CMD.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
-                    CMD = CMD.Insert(lastexeposition + 4, "\"");
+                    int exeposition = CMD.IndexOf(".exe", StringComparison.OrdinalIgnoreCase);
+                    CMD = CMD.Insert(exeposition + 4, "\"");
                 }
                 ExecPowerShell(CMD, true, true, "cmd");
             }
@@ -608,7 +608,7 @@ namespace Win11EasyConfig
                 StateLabel.Text = "已安装 版本：" + version;
                 StateLabel.BackColor = Color.Green;
                 StateLabel.ForeColor = Color.WhiteSmoke;
-                // This section prcesses the status of the software update.
+                // This section processes the status of the software update.
                 if (SoftwareInfo != null && SoftwareInfo[InstallButton.Tag.ToString()] != null)
                 {
                     string serverversion = SoftwareInfo[InstallButton.Tag.ToString()].ToString();
