@@ -174,7 +174,7 @@ namespace Win11EasyConfig
             this.tableLayoutPanel3.RowCount = Apps.GetLength(0) / 3;
             this.tableLayoutPanel3.Size = new System.Drawing.Size(928, 570);
             this.tableLayoutPanel3.TabIndex = 3;
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < this.tableLayoutPanel3.ColumnCount; i++)
             {
                 this.tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, i % 3 == 0 ? 150F : 75F));
             }
@@ -247,7 +247,7 @@ namespace Win11EasyConfig
             this.tableLayoutPanel4.RowCount = (SoftwareCollections.Count + 1) / 2;
             this.tableLayoutPanel4.Size = new System.Drawing.Size(928, 570);
             this.tableLayoutPanel4.TabIndex = 2;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < this.tableLayoutPanel4.ColumnCount; i++)
             {
                 this.tableLayoutPanel4.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, new float[] { 120F, 80F, 50F, 190F }[i % 4]));
             }
